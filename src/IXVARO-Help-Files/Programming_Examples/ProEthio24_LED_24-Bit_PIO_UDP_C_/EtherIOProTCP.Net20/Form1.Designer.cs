@@ -107,10 +107,12 @@ namespace EtherIOProTCP
             // 
             this.tsbExit.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;
             this.tsbExit.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.tsbExit.Image = ((System.Drawing.Image)(resources.GetObject("tsbExit.Image")));
             this.tsbExit.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.tsbExit.Name = "tsbExit";
             this.tsbExit.Size = new System.Drawing.Size(23, 22);
             this.tsbExit.Text = "Exit";
+            this.tsbExit.Click += new System.EventHandler(this.tsbExit_Click);
             // 
             // lDeviceIP
             // 

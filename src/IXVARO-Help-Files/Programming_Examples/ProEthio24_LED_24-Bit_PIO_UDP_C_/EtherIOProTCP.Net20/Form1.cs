@@ -49,12 +49,13 @@ namespace EtherIOProTCP
             tsddModules.Text = "No modules found";
             enableModuleItems(false);
             _udp.EnableBroadcast = true;
-            _deviceIP = IPAddress.Parse("255.255.255.255");  // Broadcast mode;
+            _deviceIP = IPAddress.Parse(Properties.Settings.Default.BroadcastAddress);  // Broadcast mode;
             IPEndPoint deviceEP = new IPEndPoint(_deviceIP, _devicePort);
             byte[] sendBytes = System.Text.Encoding.UTF8.GetBytes("IO24");
 
             try
             {
+                deviceEP.Port = _devicePort = int.Parse(tbDestinationPort.Text);
                 _udp.Send(sendBytes, sendBytes.Length, deviceEP);  // Send request to detect IO24/48 modules
                 waitForData(1000);  // once the request is issued, wait 1s for responses from devices.
             }
@@ -68,9 +69,14 @@ namespace EtherIOProTCP
 
         private void enableModuleItems(bool enabled)
         {
-            btnGPIOTestUDP.Enabled = (true);
-            cbGPIOPortUDP.Enabled = (true);
-            TestTextBoxUDP.Enabled = (true);
+            btnGPIOTestUDP.Enabled = (enabled);
+            cbGPIOPortUDP.Enabled = (enabled);
+            TestTextBoxUDP.Enabled = (enabled);
+        }
+
+        private void tsbExit_Click(object sender, EventArgs e)
+        {
+            this.Close();
         }
 
         private bool waitForData(double timeout)
