@@ -32,7 +32,7 @@ namespace EtherIOProTCP.Tests
                 foreach (string ip in ModuleIPs)
                     for (int tries = 0; ; tries++)
                     {
-                        udp.Send(new byte[] { 0x49, 0x4F, 0x32, 0x34 }, 4, new IPEndPoint(IPAddress.Parse(ip), 2424));
+                        udp.Send(System.Text.Encoding.ASCII.GetBytes("IO24"), 4, new IPEndPoint(IPAddress.Parse(ip), 2424));
                         try { IPEndPoint from = null; udp.Receive(ref from); break; }
                         catch (SocketException) { if (tries == 50) throw; }
                     }
@@ -86,7 +86,7 @@ namespace EtherIOProTCP.Tests
             Modules.DropDownItems.Cast<ToolStripItem>().First(item => item.Text.StartsWith(ip + " ")).PerformClick();
         }
 
-        void Raise(Control control, string onEvent, EventArgs e)
+        static void Raise(Control control, string onEvent, EventArgs e)
         {
             control.GetType().GetMethod(onEvent, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
         }
