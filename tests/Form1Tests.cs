@@ -181,6 +181,25 @@ namespace EtherIOProTCP.Tests
             StringAssert.Contains(read + "\r\n\r\n" + verdict, Control<TextBox>("TestTextBoxUDP").Text);
         }
 
+        [Test, Timeout(10000)]
+        public void GpioTestFailsWhenTheModuleDoesNotAnswer()
+        {
+            Open();
+            using (UdpClient scanned = new UdpClient(), silent = new UdpClient(new IPEndPoint(IPAddress.Parse("127.0.0.4"), 2424)))
+            {
+                scanned.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+                scanned.Client.Bind(new IPEndPoint(IPAddress.Any, 2424));
+                Scan();
+                IPEndPoint scanner = null;
+                scanned.Receive(ref scanner);
+                silent.Send(new byte[] { 0x49, 0x4F, 0x32, 0x34, 2, 0, 127, 0, 0, 4, 1, 0 }, 12, scanner);  // answers the scan, then nothing
+                Pump(300);
+                Select("127.0.0.4");
+                Control<Button>("btnGPIOTestUDP").PerformClick();
+                StringAssert.Contains("Loopback Failed", Control<TextBox>("TestTextBoxUDP").Text);
+            }
+        }
+
         [Test]
         public void DoubleClickClearsTheLog()
         {

@@ -156,6 +156,7 @@ namespace EtherIOProTCP
         private void btnGPIOTestUDP_Click(object sender, System.EventArgs e)
         {
             UdpClient udp = new UdpClient();
+            udp.Client.ReceiveTimeout = 1000;  // a reply that doesn't come in 1s fails the test instead of hanging the form
             IPEndPoint searchEP = new IPEndPoint(_deviceIP, _devicePort);
             byte[] sendBytes = new byte[16];
             byte[] receiveBytes = new byte[16];
@@ -165,113 +166,121 @@ namespace EtherIOProTCP
             else if (cbGPIOPortUDP.Text == "Port B") port = 0x42;
             else if (cbGPIOPortUDP.Text == "Port C") port = 0x43;
 
-            // Set the pins for port as an output pin
-            sendBytes[0] = 0x21; //config pins
-            sendBytes[1] = port;  //port A = 0x41
-            sendBytes[2] = 0x64;  //value
-            udp.Send(sendBytes, 3, searchEP);
-
-            // Read status pin
-            sendBytes[0] = port;  //?? path up
-            sendBytes[1] = 0x99;  //?? path up
-            udp.Send(sendBytes, 2, searchEP);
-
-            Application.DoEvents();  //doesn't always notice the response from below without this
-            sendBytes[0] = port;
-            sendBytes[1] = 0x91;  //get status pin
-            udp.Send(sendBytes, 2, searchEP);
-
-            // Send a discrete output value (0x00) to Port A
-            sendBytes[0] = 0x53; // Send Discrete Outputs starting at Port A
-            sendBytes[1] = port;
-            sendBytes[2] = 0x03; // Number of Ports to write
-            sendBytes[3] = 0x42; // Output value
-            sendBytes[4] = 0x00; // Output value
-            sendBytes[5] = 0x00; // Output value
-
-            udp.Send(sendBytes, 6, searchEP);
-            receiveBytes = udp.Receive(ref searchEP);
-
-            // Clr ?? for host path up
-            sendBytes[0] = port;
-            sendBytes[1] = 0x99;
-            udp.Send(sendBytes, 2, searchEP);
-
-            // Clr status pin for host path down
-            sendBytes[0] = port;
-            sendBytes[1] = 0x91;
-            udp.Send(sendBytes, 2, searchEP);
-
-            // Send a discrete output value (0xFF) to Port A
-            sendBytes[0] = 0x53; // Send Discrete Outputs starting at Port A
-            sendBytes[1] = port;
-            sendBytes[2] = 0x03; // Number of Ports to write
-            sendBytes[3] = 0x42; // Output value
-            sendBytes[4] = 0x01; // Output value
-            sendBytes[5] = 0xFF; // Output value
-
-            udp.Send(sendBytes, 6, searchEP);
-            receiveBytes = udp.Receive(ref searchEP);
-
-            // Clr ?? for host path up
-            sendBytes[0] = port;
-            sendBytes[1] = 0x99;
-            udp.Send(sendBytes, 2, searchEP);
-
-            // Clr status pin for host path down
-            sendBytes[0] = port;
-            sendBytes[1] = 0x91;
-            udp.Send(sendBytes, 2, searchEP);
-
-            // Send a discrete output value (0xAA) to Port A
-            sendBytes[0] = 0x53; // Send Discrete Outputs starting at Port A
-            sendBytes[1] = port;
-            sendBytes[2] = 0x03; // Number of Ports to write
-            sendBytes[3] = 0x42; // Output value
-            sendBytes[4] = 0x12; // Output value
-            sendBytes[5] = 0xAA; // Output value
-
-            udp.Send(sendBytes, 6, searchEP);
-            receiveBytes = udp.Receive(ref searchEP);
-
-
-            // Clr ?? for host path up
-            sendBytes[0] = port;
-            sendBytes[1] = 0x99;
-            udp.Send(sendBytes, 2, searchEP);
-
-            TestTextBoxUDP.AppendText("U1 Port A 170 (0xAA) \r\n");
-
-            // Clr status pin for host path down
-            sendBytes[0] = port;
-            sendBytes[1] = 0x91;
-            udp.Send(sendBytes, 2, searchEP);
-
-            // Read Port B, based on this being the loopback value
-            sendBytes[0] = 0x53; // Send Discrete Outputs starting at Port A
-            sendBytes[1] = port;
-            sendBytes[2] = 0x03; // Number of Ports to write
-            sendBytes[3] = 0x43;  //Port B
-            sendBytes[4] = 0x13;
-            sendBytes[5] = 0x00; // Output value
-            udp.Send(sendBytes, 6, searchEP);
-            receiveBytes = udp.Receive(ref searchEP);
-
-            // Clr ?? for host path up
-            sendBytes[0] = port;
-            sendBytes[1] = 0x99;
-            udp.Send(sendBytes, 2, searchEP);
-
-            byte value = receiveBytes[5];
-            if (value == 0xAA)
+            try
             {
-                TestTextBoxUDP.AppendText("Read U1 Port B " + value + "\r\n");
-                TestTextBoxUDP.AppendText("\r\nLoopback Passed \r\n");
-                TestTextBoxUDP.AppendText("\r\n");
+                // Set the pins for port as an output pin
+                sendBytes[0] = 0x21; //config pins
+                sendBytes[1] = port;  //port A = 0x41
+                sendBytes[2] = 0x64;  //value
+                udp.Send(sendBytes, 3, searchEP);
+
+                // Read status pin
+                sendBytes[0] = port;  //?? path up
+                sendBytes[1] = 0x99;  //?? path up
+                udp.Send(sendBytes, 2, searchEP);
+
+                Application.DoEvents();  //doesn't always notice the response from below without this
+                sendBytes[0] = port;
+                sendBytes[1] = 0x91;  //get status pin
+                udp.Send(sendBytes, 2, searchEP);
+
+                // Send a discrete output value (0x00) to Port A
+                sendBytes[0] = 0x53; // Send Discrete Outputs starting at Port A
+                sendBytes[1] = port;
+                sendBytes[2] = 0x03; // Number of Ports to write
+                sendBytes[3] = 0x42; // Output value
+                sendBytes[4] = 0x00; // Output value
+                sendBytes[5] = 0x00; // Output value
+
+                udp.Send(sendBytes, 6, searchEP);
+                receiveBytes = udp.Receive(ref searchEP);
+
+                // Clr ?? for host path up
+                sendBytes[0] = port;
+                sendBytes[1] = 0x99;
+                udp.Send(sendBytes, 2, searchEP);
+
+                // Clr status pin for host path down
+                sendBytes[0] = port;
+                sendBytes[1] = 0x91;
+                udp.Send(sendBytes, 2, searchEP);
+
+                // Send a discrete output value (0xFF) to Port A
+                sendBytes[0] = 0x53; // Send Discrete Outputs starting at Port A
+                sendBytes[1] = port;
+                sendBytes[2] = 0x03; // Number of Ports to write
+                sendBytes[3] = 0x42; // Output value
+                sendBytes[4] = 0x01; // Output value
+                sendBytes[5] = 0xFF; // Output value
+
+                udp.Send(sendBytes, 6, searchEP);
+                receiveBytes = udp.Receive(ref searchEP);
+
+                // Clr ?? for host path up
+                sendBytes[0] = port;
+                sendBytes[1] = 0x99;
+                udp.Send(sendBytes, 2, searchEP);
+
+                // Clr status pin for host path down
+                sendBytes[0] = port;
+                sendBytes[1] = 0x91;
+                udp.Send(sendBytes, 2, searchEP);
+
+                // Send a discrete output value (0xAA) to Port A
+                sendBytes[0] = 0x53; // Send Discrete Outputs starting at Port A
+                sendBytes[1] = port;
+                sendBytes[2] = 0x03; // Number of Ports to write
+                sendBytes[3] = 0x42; // Output value
+                sendBytes[4] = 0x12; // Output value
+                sendBytes[5] = 0xAA; // Output value
+
+                udp.Send(sendBytes, 6, searchEP);
+                receiveBytes = udp.Receive(ref searchEP);
+
+
+                // Clr ?? for host path up
+                sendBytes[0] = port;
+                sendBytes[1] = 0x99;
+                udp.Send(sendBytes, 2, searchEP);
+
+                TestTextBoxUDP.AppendText("U1 Port A 170 (0xAA) \r\n");
+
+                // Clr status pin for host path down
+                sendBytes[0] = port;
+                sendBytes[1] = 0x91;
+                udp.Send(sendBytes, 2, searchEP);
+
+                // Read Port B, based on this being the loopback value
+                sendBytes[0] = 0x53; // Send Discrete Outputs starting at Port A
+                sendBytes[1] = port;
+                sendBytes[2] = 0x03; // Number of Ports to write
+                sendBytes[3] = 0x43;  //Port B
+                sendBytes[4] = 0x13;
+                sendBytes[5] = 0x00; // Output value
+                udp.Send(sendBytes, 6, searchEP);
+                receiveBytes = udp.Receive(ref searchEP);
+
+                // Clr ?? for host path up
+                sendBytes[0] = port;
+                sendBytes[1] = 0x99;
+                udp.Send(sendBytes, 2, searchEP);
+
+                byte value = receiveBytes[5];
+                if (value == 0xAA)
+                {
+                    TestTextBoxUDP.AppendText("Read U1 Port B " + value + "\r\n");
+                    TestTextBoxUDP.AppendText("\r\nLoopback Passed \r\n");
+                    TestTextBoxUDP.AppendText("\r\n");
+                }
+                else
+                {
+                    TestTextBoxUDP.AppendText("Read U1 Port B " + value + "\r\n");
+                    TestTextBoxUDP.AppendText("\r\nLoopback Failed \r\n");
+                    TestTextBoxUDP.AppendText("\r\n");
+                }
             }
-            else
+            catch (SocketException)  // the module didn't answer within the timeout
             {
-                TestTextBoxUDP.AppendText("Read U1 Port B " + value + "\r\n");
                 TestTextBoxUDP.AppendText("\r\nLoopback Failed \r\n");
                 TestTextBoxUDP.AppendText("\r\n");
             }
