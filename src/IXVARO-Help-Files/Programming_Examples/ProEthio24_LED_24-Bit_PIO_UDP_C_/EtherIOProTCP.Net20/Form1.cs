@@ -69,9 +69,9 @@ namespace EtherIOProTCP
 
         private void enableModuleItems(bool enabled)
         {
-            btnGPIOTestUDP.Enabled = (enabled);
-            cbGPIOPortUDP.Enabled = (enabled);
-            TestTextBoxUDP.Enabled = (enabled);
+            btnGPIOTestUDP.Enabled = enabled;
+            cbGPIOPortUDP.Enabled = enabled;
+            TestTextBoxUDP.Enabled = enabled;
         }
 
         private void tsbExit_Click(object sender, EventArgs e)
@@ -111,7 +111,7 @@ namespace EtherIOProTCP
             {
                 while (_udp.Available > 0)
                 {
-                    IPEndPoint remoteEP = new IPEndPoint(IPAddress.Parse("255.255.255.255"), 0);
+                    IPEndPoint remoteEP = new IPEndPoint(IPAddress.Broadcast, 0);
                     byte[] receiveBytes = _udp.Receive(ref remoteEP);
                     string remoteIP = remoteEP.Address.ToString();
                     string statusStr = System.Text.Encoding.UTF8.GetString(receiveBytes);
@@ -135,7 +135,7 @@ namespace EtherIOProTCP
                             }
                         }
 
-                        if ((_udp.Available == 0)) System.Threading.Thread.Sleep(100);
+                        if (_udp.Available == 0) System.Threading.Thread.Sleep(100);
                     }
                 }
             }
