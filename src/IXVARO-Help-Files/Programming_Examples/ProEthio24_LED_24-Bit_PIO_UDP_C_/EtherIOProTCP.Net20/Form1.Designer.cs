@@ -33,7 +33,7 @@ namespace EtherIOProTCP
             this.tbDestinationPort = new System.Windows.Forms.ToolStripTextBox();
             this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
             this.tsddModules = new System.Windows.Forms.ToolStripDropDownButton();
-            this.toolStripButton4 = new System.Windows.Forms.ToolStripSeparator();
+            this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             this.tsbExit = new System.Windows.Forms.ToolStripButton();
             this.lDeviceIP = new System.Windows.Forms.Label();
             this.label1 = new System.Windows.Forms.Label();
@@ -52,7 +52,7 @@ namespace EtherIOProTCP
             this.tbDestinationPort,
             this.toolStripSeparator2,
             this.tsddModules,
-            this.toolStripButton4,
+            this.toolStripSeparator1,
             this.tsbExit});
             this.toolStrip1.Location = new System.Drawing.Point(0, 0);
             this.toolStrip1.Name = "toolStrip1";
@@ -98,10 +98,10 @@ namespace EtherIOProTCP
             this.tsddModules.Size = new System.Drawing.Size(300, 22);
             this.tsddModules.Text = "No modules found";
             // 
-            // toolStripButton4
+            // toolStripSeparator1
             // 
-            this.toolStripButton4.Name = "toolStripButton4";
-            this.toolStripButton4.Size = new System.Drawing.Size(6, 25);
+            this.toolStripSeparator1.Name = "toolStripSeparator1";
+            this.toolStripSeparator1.Size = new System.Drawing.Size(6, 25);
             // 
             // tsbExit
             // 
@@ -195,7 +195,7 @@ namespace EtherIOProTCP
         private ToolStripTextBox tbDestinationPort;
         private ToolStripSeparator toolStripSeparator2;
         private ToolStripDropDownButton tsddModules;
-        private ToolStripSeparator toolStripButton4;
+        private ToolStripSeparator toolStripSeparator1;
         private ToolStripButton tsbExit;
 
         private Label lDeviceIP;
