@@ -1,5 +1,3 @@
-using System.Reflection;
-
 namespace EtherIOProTCP.Properties {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
